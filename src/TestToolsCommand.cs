@@ -7,7 +7,6 @@ using System.Reflection;
 using System.Windows.Forms;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.DB;
-using Autodesk.Revit.DB.ExtensibleStorage;
 using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB.Events;
 using System.Diagnostics;

@@ -1,0 +1,26 @@
+// Stand-in for Revit: opens its model files, raising the failures that opening posts.
+using System;
+using System.Linq;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.DB.Events;
+
+namespace Autodesk.Revit.ApplicationServices
+{
+    public class Application
+    {
+        public event EventHandler<FailuresProcessingEventArgs> FailuresProcessing;
+
+        public Document OpenDocumentFile(ModelPath modelPath, OpenOptions openOptions)
+        {
+            Document doc = new Document(modelPath.Path);
+            FailuresProcessingEventArgs e = new FailuresProcessingEventArgs(new FailuresAccessor(doc.Failures));
+            FailuresProcessing?.Invoke(this, e);
+            FailureMessageAccessor error = e.Accessor.Messages.FirstOrDefault(m => m.GetSeverity() == FailureSeverity.Error);
+            if (error != null)
+            {
+                throw new InvalidOperationException(error.Description);
+            }
+            return doc;
+        }
+    }
+}
