@@ -62,11 +62,9 @@ namespace Revit2GFCUI
                 ApplicationEventResponse.GetInstance().Enable = false;
             try
             {
-                // The flag stays set after the batch ends; nothing in this method resets it.
                 Revit2GFCCore.Global.Current().IsBatchExport = true;
                 // The handler is attached before any model is opened, so failures raised while
-                // opening, upgrading or exporting are handled without dialogs. It is detached
-                // again only on the normal path.
+                // opening, upgrading or exporting are handled without dialogs.
                 commandData.Application.Application.FailuresProcessing += new EventHandler<Autodesk.Revit.DB.Events.FailuresProcessingEventArgs>(Application_FailuresProcessing);
 
 
@@ -115,6 +113,7 @@ namespace Revit2GFCUI
                         SearchOption subdir = (form.bChildFloder) ? SearchOption.AllDirectories : SearchOption.TopDirectoryOnly;
                         foreach (FileInfo file in folder.GetFiles("*.rvt", subdir))
                         {
+                            Document doc = null;
                             try
                             {
 
@@ -141,7 +140,7 @@ namespace Revit2GFCUI
 
 
                                 //设置项目，打开文档，获得文档对象doc
-                                Document doc = TestToolsUtil.ProjectSet(commandData, file, dicModelCheckException);
+                                doc = TestToolsUtil.ProjectSet(commandData, file, dicModelCheckException);
 
                                 if(doc==null)
                                 {
@@ -149,9 +148,10 @@ namespace Revit2GFCUI
                                 }
 
                                 // Models with an existing export file are skipped before model
-                                // check. The opened document is not closed on this path.
+                                // check.
                                 if (hasGfcFile(doc))
                                 {
+                                    doc.Close(false);
                                     continue;
                                 }
 
@@ -186,6 +186,7 @@ namespace Revit2GFCUI
                                 // loop goes on to the next file. A later failure for the same file
                                 // name replaces the earlier entry.
                                 dicModelCheckException[file.Name] = "总体流程：" + e.Message;
+                                doc?.Close(false);
                             }
                         }
 
@@ -215,6 +216,7 @@ namespace Revit2GFCUI
 
                 commandData.Application.Application.FailuresProcessing -= new EventHandler<Autodesk.Revit.DB.Events.FailuresProcessingEventArgs>(Application_FailuresProcessing);
                 ApplicationEventResponse.GetInstance().Enable = true;
+                Global.Current().IsBatchExport = false;
 
                 // Runs run.bat from a fixed working directory with the argument "10" and blocks
                 // until it exits. Any failure to start it is ignored.
@@ -237,8 +239,9 @@ namespace Revit2GFCUI
             }
             catch (Exception e)
             {
-                // The failure handler is not detached on this path.
+                commandData.Application.Application.FailuresProcessing -= Application_FailuresProcessing;
                 ApplicationEventResponse.GetInstance().Enable = true;
+                Global.Current().IsBatchExport = false;
                 return Autodesk.Revit.UI.Result.Failed;
             }
         }

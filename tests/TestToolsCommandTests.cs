@@ -45,7 +45,7 @@ namespace Tests
             };
             Application.Idle += idle;
             string message = "";
-            Assert.Equal(Result.Succeeded, new TestToolsCommand().Execute(new ExternalCommandData { Application = app }, ref message, new ElementSet()));
+            Assert.Equal(app.ActiveUIDocument == null && button != "确定" ? Result.Failed : Result.Succeeded, new TestToolsCommand().Execute(new ExternalCommandData { Application = app }, ref message, new ElementSet()));
         }
 
         [Fact]
@@ -62,8 +62,10 @@ namespace Tests
             Assert.Contains("\"Demo\",\"Walls\",\"1\"", Saved("ExportLog.csv"));
             Assert.Equal(2, Saved("ExportTime.csv").Length);
 
-            Run(new UIApplication(), "确定");
+            UIApplication app = new UIApplication();
+            Run(app, "确定");
             Assert.Equal(2, Saved("ExportTime.csv").Length);
+            Assert.Empty(app.Application.Documents);
         }
 
         [Fact]
@@ -83,6 +85,8 @@ namespace Tests
         public void RedShowAndResetColourTheUnnamedElement()
         {
             UIApplication app = new UIApplication();
+            Run(app, "红显");
+            Assert.Throws<InvalidOperationException>(() => app.OpenAndActivateDocument(Write("e.rvt", "Error|e\n")));
             var view = app.OpenAndActivateDocument(Write("p/a.rvt", "Walls|W\nDoors|\n")).ActiveView;
             Run(app, "确定", "模型检查", "出模型");
 

@@ -1,5 +1,6 @@
 // Stand-in for Revit: opens its model files, raising the failures that opening posts.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Events;
@@ -8,11 +9,13 @@ namespace Autodesk.Revit.ApplicationServices
 {
     public class Application
     {
+        public List<Document> Documents { get; } = new List<Document>();
+
         public event EventHandler<FailuresProcessingEventArgs> FailuresProcessing;
 
         public Document OpenDocumentFile(ModelPath modelPath, OpenOptions openOptions)
         {
-            Document doc = new Document(modelPath.Path);
+            Document doc = new Document(modelPath.Path) { Application = this };
             FailuresProcessingEventArgs e = new FailuresProcessingEventArgs(new FailuresAccessor(doc.Failures));
             FailuresProcessing?.Invoke(this, e);
             FailureMessageAccessor error = e.Accessor.Messages.FirstOrDefault(m => m.GetSeverity() == FailureSeverity.Error);
@@ -20,6 +23,7 @@ namespace Autodesk.Revit.ApplicationServices
             {
                 throw new InvalidOperationException(error.Description);
             }
+            Documents.Add(doc);
             return doc;
         }
     }

@@ -38,6 +38,8 @@ namespace Autodesk.Revit.DB
             }
         }
 
+        public ApplicationServices.Application Application { get; internal set; }
+
         public string Title { get; private set; }
 
         public ProjectInfo ProjectInformation
@@ -52,6 +54,7 @@ namespace Autodesk.Revit.DB
 
         public bool Close(bool saveModified)
         {
+            Application.Documents.Remove(this);
             return true;
         }
 
