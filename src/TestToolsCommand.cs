@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Linq.Expressions;
 using System.Reflection;
 using System.Windows.Forms;
 using Autodesk.Revit.UI;
@@ -38,7 +37,7 @@ namespace Revit2GFCUI
         /// </summary>
         private bool hasGfcFile(Document doc)
         {
-            SearchOption subdir = SearchOption.AllDirectories; ;
+            SearchOption subdir = SearchOption.AllDirectories;
             DirectoryInfo folder = new DirectoryInfo(TestToolsForm.SavePath);
             foreach (FileInfo NextFile in folder.GetFiles("*.gfc2", subdir))
             {
@@ -62,10 +61,10 @@ namespace Revit2GFCUI
                 ApplicationEventResponse.GetInstance().Enable = false;
             try
             {
-                Revit2GFCCore.Global.Current().IsBatchExport = true;
+                Global.Current().IsBatchExport = true;
                 // The handler is attached before any model is opened, so failures raised while
                 // opening, upgrading or exporting are handled without dialogs.
-                commandData.Application.Application.FailuresProcessing += new EventHandler<Autodesk.Revit.DB.Events.FailuresProcessingEventArgs>(Application_FailuresProcessing);
+                commandData.Application.Application.FailuresProcessing += Application_FailuresProcessing;
 
 
                 TestToolsForm form = new TestToolsForm();
@@ -214,7 +213,7 @@ namespace Revit2GFCUI
 
                 }
 
-                commandData.Application.Application.FailuresProcessing -= new EventHandler<Autodesk.Revit.DB.Events.FailuresProcessingEventArgs>(Application_FailuresProcessing);
+                commandData.Application.Application.FailuresProcessing -= Application_FailuresProcessing;
                 ApplicationEventResponse.GetInstance().Enable = true;
                 Global.Current().IsBatchExport = false;
 
@@ -232,17 +231,17 @@ namespace Revit2GFCUI
                     process.Start();
                     process.WaitForExit();
                 }
-                catch (Exception exx)
+                catch (Exception)
                 {
                 }
-                return Autodesk.Revit.UI.Result.Succeeded;
+                return Result.Succeeded;
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 commandData.Application.Application.FailuresProcessing -= Application_FailuresProcessing;
                 ApplicationEventResponse.GetInstance().Enable = true;
                 Global.Current().IsBatchExport = false;
-                return Autodesk.Revit.UI.Result.Failed;
+                return Result.Failed;
             }
         }
 
@@ -309,7 +308,7 @@ namespace Revit2GFCUI
             FilePath fp = new FilePath(file.FullName);
             Document newDoc = commandData.Application.Application.OpenDocumentFile(fp, oo);
 
-            string current_dir = System.Reflection.Assembly.GetExecutingAssembly().Location;
+            string current_dir = Assembly.GetExecutingAssembly().Location;
             ProjectInfo projectInfo = newDoc.ProjectInformation;
             if (projectInfo == null)
             {
@@ -415,12 +414,12 @@ namespace Revit2GFCUI
 
                 // Elapsed milliseconds since startTime, which covers both exports and the
                 // analysis.
-                int preventModificationTime = System.Convert.ToInt32((DateTime.Now - gfcModelExport.startTime).TotalMilliseconds);
+                int preventModificationTime = Convert.ToInt32((DateTime.Now - gfcModelExport.startTime).TotalMilliseconds);
                 // Sum of the values in the element statistics.
                 int gldTime = ExportReportUtil.GLDElementStatistics.Sum(e => e.Value);
                 int gfaTime = ModelCheck.ResourceManager.ExportModel().Total.Count;
 
-                TestToolsUtil.ExportTimeExcel(true, preventModificationTime, gldTime, gfaTime, (int)(System.Diagnostics.Process.GetCurrentProcess().WorkingSet64 - mem) / 1024, (int)(System.Diagnostics.Process.GetCurrentProcess().PeakWorkingSet64 - mem) / 1024, strChildFolder);
+                TestToolsUtil.ExportTimeExcel(true, preventModificationTime, gldTime, gfaTime, (int)(Process.GetCurrentProcess().WorkingSet64 - mem) / 1024, (int)(Process.GetCurrentProcess().PeakWorkingSet64 - mem) / 1024, strChildFolder);
                 if (bExportLog)
                 {
                     TestToolsUtil.ExportLogExcel(true, strChildFolder);
