@@ -222,12 +222,10 @@ namespace Revit2GFCUI
                 Process process = null;
                 try
                 {
-                    string t = string.Format("E:\\IntegrationTest_New\\test\\03非功能TestCase\\01效率和内存监测TestCase\\03小版本升级效率测试\\");
                     process = new Process();
-                    process.StartInfo.WorkingDirectory = t;
+                    process.StartInfo.WorkingDirectory = "E:\\IntegrationTest_New\\test\\03非功能TestCase\\01效率和内存监测TestCase\\03小版本升级效率测试\\";
                     process.StartInfo.FileName = "run.bat";
-                    // Concatenating the empty string with 10 gives "10".
-                    process.StartInfo.Arguments = string.Format(@"" + 10);
+                    process.StartInfo.Arguments = "10";
                     process.Start();
                     process.WaitForExit();
                 }
@@ -269,8 +267,7 @@ namespace Revit2GFCUI
             foreach (FailureMessageAccessor x in fMA)
             {
 
-                var type = x.GetSeverity();
-                switch (type)
+                switch (x.GetSeverity())
                 {
 
                     case FailureSeverity.Warning:
@@ -308,7 +305,6 @@ namespace Revit2GFCUI
             FilePath fp = new FilePath(file.FullName);
             Document newDoc = commandData.Application.Application.OpenDocumentFile(fp, oo);
 
-            string current_dir = Assembly.GetExecutingAssembly().Location;
             ProjectInfo projectInfo = newDoc.ProjectInformation;
             if (projectInfo == null)
             {
@@ -320,10 +316,9 @@ namespace Revit2GFCUI
             {
                 Global.Current().ProjectName = projectInfo.Name;
             }
-            DirectoryInfo dir = new DirectoryInfo(current_dir);
             // Two levels above the assembly file path is the grandparent folder of the folder
             // holding the assembly. That folder is passed to Init.
-            Global.Current().Init(dir.Parent.Parent.FullName);
+            Global.Current().Init(new DirectoryInfo(Assembly.GetExecutingAssembly().Location).Parent.Parent.FullName);
 
             TestToolsUtil.start(newDoc);
             TestToolsUtil.WriteNumLog(file.Name, strChildFolder);
