@@ -254,29 +254,29 @@ namespace Revit2GFCUI
 
             // Warnings are deleted and errors are given their default resolution, so each batch
             // transaction commits with no user prompt.
-            FailuresAccessor m_FailureAccessor = e.GetFailuresAccessor();
-            IList<FailureMessageAccessor> fMA = m_FailureAccessor.GetFailureMessages();
+            FailuresAccessor failuresAccessor = e.GetFailuresAccessor();
+            IList<FailureMessageAccessor> failureMessages = failuresAccessor.GetFailureMessages();
             // With no messages there is nothing to resolve, so processing simply continues.
-            if (fMA.Count < 1)
+            if (failureMessages.Count < 1)
             {
 
                 e.SetProcessingResult(FailureProcessingResult.Continue);
                 return;
             }
 
-            foreach (FailureMessageAccessor x in fMA)
+            foreach (FailureMessageAccessor message in failureMessages)
             {
 
-                switch (x.GetSeverity())
+                switch (message.GetSeverity())
                 {
 
                     case FailureSeverity.Warning:
                         // This drops every warning in the transaction, so one warning is enough to
                         // clear the rest.
-                        m_FailureAccessor.DeleteAllWarnings();
+                        failuresAccessor.DeleteAllWarnings();
                         break;
                     case FailureSeverity.Error:
-                        m_FailureAccessor.ResolveFailure(x);
+                        failuresAccessor.ResolveFailure(message);
                         break;
                     default: break;
                 }
@@ -409,12 +409,12 @@ namespace Revit2GFCUI
 
                 // Elapsed milliseconds since startTime, which covers both exports and the
                 // analysis.
-                int preventModificationTime = Convert.ToInt32((DateTime.Now - gfcModelExport.startTime).TotalMilliseconds);
+                int exportTime = Convert.ToInt32((DateTime.Now - gfcModelExport.startTime).TotalMilliseconds);
                 // Sum of the values in the element statistics.
-                int gldTime = ExportReportUtil.GLDElementStatistics.Sum(e => e.Value);
-                int gfaTime = ModelCheck.ResourceManager.ExportModel().Total.Count;
+                int gldCount = ExportReportUtil.GLDElementStatistics.Sum(e => e.Value);
+                int gfaCount = ModelCheck.ResourceManager.ExportModel().Total.Count;
 
-                TestToolsUtil.ExportTimeExcel(true, preventModificationTime, gldTime, gfaTime, (int)(Process.GetCurrentProcess().WorkingSet64 - mem) / 1024, (int)(Process.GetCurrentProcess().PeakWorkingSet64 - mem) / 1024, strChildFolder);
+                TestToolsUtil.ExportTimeExcel(true, exportTime, gldCount, gfaCount, (int)(Process.GetCurrentProcess().WorkingSet64 - mem) / 1024, (int)(Process.GetCurrentProcess().PeakWorkingSet64 - mem) / 1024, strChildFolder);
                 if (bExportLog)
                 {
                     TestToolsUtil.ExportLogExcel(true, strChildFolder);
