@@ -32,7 +32,7 @@ namespace Revit2GFCUI
 
         /// <summary>
         /// True when any *.gfc2 file under the save folder, at any depth, is named "&lt;doc
-        /// name&gt;.rvt(GTJ).gfc2". The comparison is ordinal on the name only, so a match in any
+        /// name&gt;.rvt(GTJ).gfc2". Only the name is compared, so a match in any
         /// subfolder counts.
         /// </summary>
         private bool hasGfcFile(Document doc)
